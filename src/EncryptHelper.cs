@@ -2,6 +2,8 @@ using System;
 using System.IO;
 using System.Windows.Forms;
 
+using Branevik.Cydemex.Shared;
+
 using Branevik.Lib.Gui;
 using Branevik.Lib.Util;
 

@@ -52,7 +52,7 @@ namespace Branevik.Cydemex.WincompEncryptor
                 destinations = new string[] { outputDbFile };
             }
 
-            using (EncryptHelper16 helper = new EncryptHelper16(sources, destinations)) {
+            using (EncryptHelper helper = new EncryptHelper(sources, destinations)) {
                 helper.EncryptOrDecrypt(encrypt);
             }
 

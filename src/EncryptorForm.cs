@@ -16,7 +16,7 @@ namespace Branevik.Cydemex.WincompEncryptor
 {
     /// <summary>
     /// Main window. The user picks an unsecured primary file and a secured destination, and the
-    /// form works out the matching secondary files before handing both pairs to EncryptHelper16.
+    /// form works out the matching secondary files before handing both pairs to EncryptHelper.
     /// </summary>
     public class EncryptorForm : Form
     {
@@ -547,7 +547,7 @@ namespace Branevik.Cydemex.WincompEncryptor
                         destinations = new string[] { md5File1 };
                     }
 
-                    using (EncryptHelper16 helper = new EncryptHelper16(sources, destinations)) {
+                    using (EncryptHelper helper = new EncryptHelper(sources, destinations)) {
                         helper.Encrypt();
                     }
 

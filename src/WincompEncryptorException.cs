@@ -1,6 +1,6 @@
 using System;
 
-namespace Branevik.Cydemex.WincompEncryptor
+namespace Branevik.Cydemex.Shared
 {
 	/// <summary>
 	/// Exception handling for the application.
