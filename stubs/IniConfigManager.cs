@@ -32,6 +32,7 @@ namespace Branevik.Lib.Util
 
 			string keyLine = key + "=" + value;
 			int sectionEnd = -1;
+			int keyIndex = -1;
 
 			for (int i = 0; i < lines.Count; i++) {
 				string line = lines[i].Trim();
@@ -48,9 +49,8 @@ namespace Branevik.Lib.Util
 					int equalsIndex = line.IndexOf('=');
 
 					if (equalsIndex > 0 && line.Substring(0, equalsIndex).Trim().Equals(key, StringComparison.OrdinalIgnoreCase)) {
-						lines[i] = keyLine;
-						File.WriteAllLines(iniFile, lines.ToArray());
-						return;
+						keyIndex = i;
+						break;
 					}
 					if (line.Length > 0) {
 						sectionEnd = i + 1;
@@ -58,12 +58,18 @@ namespace Branevik.Lib.Util
 				}
 			}
 
-			if (sectionEnd < 0) {
-				lines.Add("[" + section + "]");
-				sectionEnd = lines.Count;
+			if (keyIndex >= 0) {
+				lines[keyIndex] = keyLine;
+			}
+			else {
+				if (sectionEnd < 0) {
+					lines.Add("[" + section + "]");
+					sectionEnd = lines.Count;
+				}
+
+				lines.Insert(sectionEnd, keyLine);
 			}
 
-			lines.Insert(sectionEnd, keyLine);
 			File.WriteAllLines(iniFile, lines.ToArray());
 		}
 	}

@@ -4,7 +4,6 @@ using System.Reflection;
 using System.Windows.Forms;
 
 using Branevik.Cydemex.Shared;
-using Branevik.Cydemex.WincompEncryptor;
 using Xunit;
 
 namespace Branevik.Cydemex.WincompEncryptor.Tests
