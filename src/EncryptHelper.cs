@@ -253,11 +253,11 @@ namespace Branevik.Cydemex.WincompEncryptor
 
 			double totalSecondsLeft = kiloToGo / kiloPerSecond;
 
-			double secondsLeft = totalSecondsLeft % 60;
-			// have to round up, so you don't have 0 seconds remaining, when it's not exactly finished
-			long secondsLeftLong = (long) Math.Ceiling(secondsLeft);
+			// have to round up first, so you don't have 0 seconds remaining, when it's not exactly finished
+			double secondsLeft = Math.Ceiling(totalSecondsLeft) % 60;
+			long secondsLeftLong = (long) secondsLeft;
 
-			double minutesLeft = totalSecondsLeft / 60;
+			double minutesLeft = Math.Ceiling(totalSecondsLeft) / 60;
 			// have to round down, other wise you have too many seconds left, giving the
 			// time in an illegal manner, like 2 minutes and 60 seconds, instead of 3 minutes and 0 seconds
 			long minutesLeftLong = (long) Math.Floor(minutesLeft);
@@ -394,7 +394,10 @@ namespace Branevik.Cydemex.WincompEncryptor
 				{
 					foreach (Stream s in outputStreams)
 					{
-						s.Dispose();
+						if (s != null)
+						{
+							s.Dispose();
+						}
 					}
 				}
 
@@ -402,7 +405,10 @@ namespace Branevik.Cydemex.WincompEncryptor
 				{
 					foreach (Stream s in inputStreams)
 					{
-						s.Dispose();
+						if (s != null)
+						{
+							s.Dispose();
+						}
 					}
 				}
 
@@ -433,10 +439,19 @@ namespace Branevik.Cydemex.WincompEncryptor
 			inputStreams = new Stream[inputFiles.Length];
 			outputStreams = new Stream[outputFiles.Length];
 
-			for (int i = 0; i < inputFiles.Length; i++)
+			try
 			{
-				inputStreams[i] = File.OpenRead(inputFiles[i]);
-				outputStreams[i] = File.Create(outputFiles[i]);
+				for (int i = 0; i < inputFiles.Length; i++)
+				{
+					inputStreams[i] = File.OpenRead(inputFiles[i]);
+					outputStreams[i] = File.Create(outputFiles[i]);
+				}
+			}
+			catch
+			{
+				// the caller's using statement never gets the helper, so the streams already opened are closed here
+				Dispose();
+				throw;
 			}
 
 			inputSizeBytes = GetStreamsLength(inputStreams);
