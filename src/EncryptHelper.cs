@@ -251,13 +251,13 @@ namespace Branevik.Cydemex.WincompEncryptor
 				return;
 			}
 
-			double totalSecondsLeft = kiloToGo / kiloPerSecond;
-
 			// have to round up first, so you don't have 0 seconds remaining, when it's not exactly finished
-			double secondsLeft = Math.Ceiling(totalSecondsLeft) % 60;
+			double totalSecondsLeft = Math.Ceiling(kiloToGo / kiloPerSecond);
+
+			double secondsLeft = totalSecondsLeft % 60;
 			long secondsLeftLong = (long) secondsLeft;
 
-			double minutesLeft = Math.Ceiling(totalSecondsLeft) / 60;
+			double minutesLeft = totalSecondsLeft / 60;
 			// have to round down, other wise you have too many seconds left, giving the
 			// time in an illegal manner, like 2 minutes and 60 seconds, instead of 3 minutes and 0 seconds
 			long minutesLeftLong = (long) Math.Floor(minutesLeft);
