@@ -137,7 +137,7 @@ namespace Branevik.Cydemex.WincompEncryptor
 			}
 			else
 			{
-				double percentDone = (double) bytesDone/(double) inputSizeBytes*100d;
+				double percentDone = (double) bytesDone/inputSizeBytes*100d;
 
 				if (percentDone <= 0)
 				{
@@ -165,33 +165,33 @@ namespace Branevik.Cydemex.WincompEncryptor
 
 			string unit;
 
-			double processedKb, totalKb;
+			double processedAmount, totalAmount;
 
 			if (kiloTotal >= 1000)
 			{
 				unit = "MB";
-				processedKb = Math.Round(kiloDone / 1000, 2);
-				totalKb = Math.Round(kiloTotal / 1000, 2);
+				processedAmount = Math.Round(kiloDone / 1000, 2);
+				totalAmount = Math.Round(kiloTotal / 1000, 2);
 			}
 			else
 			{
 				unit = "KB";
-				processedKb = Math.Round(kiloDone, 2);
-				totalKb = Math.Round(kiloTotal, 2);
+				processedAmount = Math.Round(kiloDone, 2);
+				totalAmount = Math.Round(kiloTotal, 2);
 			}
 
-			string totalKb_s;
+			string totalText;
 
 			if (inputSizeBytes <= 0)
 			{
-				totalKb_s = "Unknown";
+				totalText = "Unknown";
 			}
 			else
 			{
-				totalKb_s = totalKb.ToString();
+				totalText = totalAmount.ToString();
 			}
 
-			string s = String.Format("Progress:  {1} {0} of {2} {0}", unit, processedKb, totalKb_s);
+			string s = String.Format("Progress:  {1} {0} of {2} {0}", unit, processedAmount, totalText);
 
 			progressMonitor.Text1 = s;
 		}
@@ -205,8 +205,7 @@ namespace Branevik.Cydemex.WincompEncryptor
 
 			double kiloToGo = kiloTotal - kiloDone;
 
-			DateTime now = DateTime.UtcNow;
-			TimeSpan processDuration = now.Subtract(startTime);
+			TimeSpan processDuration = DateTime.UtcNow.Subtract(startTime);
 			double processDurationSeconds = processDuration.TotalSeconds;
 
 			double kiloPerSecond;
@@ -224,20 +223,20 @@ namespace Branevik.Cydemex.WincompEncryptor
 
 			string unit;
 
-			double secondProcessed_i;
+			double amountPerSecond;
 
 			if (kiloPerSecond >= 1000)
 			{
 				unit = "MB";
-				secondProcessed_i = Math.Round(kiloPerSecond / 1000, 2);
+				amountPerSecond = Math.Round(kiloPerSecond / 1000, 2);
 			}
 			else
 			{
 				unit = "KB";
-				secondProcessed_i = Math.Round(kiloPerSecond, 2);
+				amountPerSecond = Math.Round(kiloPerSecond, 2);
 			}
 
-			string s = String.Format("Speed:  {0} {1}/s", secondProcessed_i, unit);
+			string s = String.Format("Speed:  {0} {1}/s", amountPerSecond, unit);
 			
 			progressMonitor.Text2 = s;
 
@@ -262,25 +261,25 @@ namespace Branevik.Cydemex.WincompEncryptor
 			// time in an illegal manner, like 2 minutes and 60 seconds, instead of 3 minutes and 0 seconds
 			long minutesLeftLong = (long) Math.Floor(minutesLeft);
 
-			string plural_min = minutesLeftLong == 1 ? "minute" : "minutes";
-			string plural_sec = secondsLeftLong == 1 ? "second" : "seconds";
+			string minuteUnit = minutesLeftLong == 1 ? "minute" : "minutes";
+			string secondUnit = secondsLeftLong == 1 ? "second" : "seconds";
 
-			string text_time;
+			string timeFormat;
 
 			if (minutesLeftLong > 0)
 			{
-				text_time = "Time Remaining:  {0} {1}, {2} {3}";
+				timeFormat = "Time Remaining:  {0} {1}, {2} {3}";
 			}
 			else if (secondsLeftLong > 0)
 			{
-				text_time = "Time Remaining:  {2} {3}";
+				timeFormat = "Time Remaining:  {2} {3}";
 			}
 			else
 			{
-				text_time = "Time Remaining:  Finished";
+				timeFormat = "Time Remaining:  Finished";
 			}
 
-			string s3 = String.Format(text_time, minutesLeftLong, plural_min, secondsLeftLong, plural_sec);
+			string s3 = String.Format(timeFormat, minutesLeftLong, minuteUnit, secondsLeftLong, secondUnit);
 
 			progressMonitor.Text3 = s3;
 
