@@ -66,7 +66,7 @@ namespace Branevik.Cydemex.WincompEncryptor
             System.Windows.Forms.ToolStripMenuItem fileToolStripMenuItem;
             System.Windows.Forms.ToolStripMenuItem exitToolStripMenuItem;
             System.Windows.Forms.ToolStripMenuItem helpToolStripMenuItem;
-            System.Windows.Forms.ToolStripMenuItem abToolStripMenuItem;
+            System.Windows.Forms.ToolStripMenuItem aboutToolStripMenuItem;
             System.Windows.Forms.GroupBox sourceGroupBox;
             System.Windows.Forms.Label sourceSecondaryLabel;
             System.Windows.Forms.Label sourcePrimaryLabel;
@@ -89,7 +89,7 @@ namespace Branevik.Cydemex.WincompEncryptor
             fileToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             exitToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             helpToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
-            abToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            aboutToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             sourceGroupBox = new System.Windows.Forms.GroupBox();
             sourceSecondaryLabel = new System.Windows.Forms.Label();
             sourcePrimaryLabel = new System.Windows.Forms.Label();
@@ -130,17 +130,17 @@ namespace Branevik.Cydemex.WincompEncryptor
             // helpToolStripMenuItem
             // 
             helpToolStripMenuItem.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
-            abToolStripMenuItem});
+            aboutToolStripMenuItem});
             helpToolStripMenuItem.Name = "helpToolStripMenuItem";
             helpToolStripMenuItem.Size = new System.Drawing.Size(40, 20);
             helpToolStripMenuItem.Text = "&Help";
             // 
-            // abToolStripMenuItem
+            // aboutToolStripMenuItem
             // 
-            abToolStripMenuItem.Name = "abToolStripMenuItem";
-            abToolStripMenuItem.Size = new System.Drawing.Size(114, 22);
-            abToolStripMenuItem.Text = "&About";
-            abToolStripMenuItem.Click += new System.EventHandler(this.abToolStripMenuItem_Click);
+            aboutToolStripMenuItem.Name = "aboutToolStripMenuItem";
+            aboutToolStripMenuItem.Size = new System.Drawing.Size(114, 22);
+            aboutToolStripMenuItem.Text = "&About";
+            aboutToolStripMenuItem.Click += new System.EventHandler(this.aboutToolStripMenuItem_Click);
             // 
             // outputBrowseButton
             // 
@@ -362,7 +362,7 @@ namespace Branevik.Cydemex.WincompEncryptor
                     Environment.NewLine,
                     name);
 
-                throw new System.IO.IOException(msg);
+                throw new IOException(msg);
             }
 		}
 
@@ -387,7 +387,7 @@ namespace Branevik.Cydemex.WincompEncryptor
             }
         }
 
-        private void abToolStripMenuItem_Click(object sender, EventArgs e)
+        private void aboutToolStripMenuItem_Click(object sender, EventArgs e)
         {
             // Any failure while building or showing the dialog is reported to the user and not
             // propagated.
@@ -459,8 +459,8 @@ namespace Branevik.Cydemex.WincompEncryptor
                         // chose it or it was defaulted, so the CPS name always follows the DAS
                         // name.
                         string secureDasFileName = this.outputFileTextBox.Text;
-                        int secSureFileIndex = secureDasFileName.Length - 3;
-                        string secureDasPath = secureDasFileName.Substring(0, secSureFileIndex);
+                        int secureDasFileIndex = secureDasFileName.Length - 3;
+                        string secureDasPath = secureDasFileName.Substring(0, secureDasFileIndex);
                         string secondaryFile = secureDasPath + "CPS";
                         this.outputSecondaryTextBox.Text = secondaryFile;
                     } else {
@@ -513,8 +513,8 @@ namespace Branevik.Cydemex.WincompEncryptor
 			try {
                 string inputFile1 = this.inputFileTextBox.Text;
                 string inputFile2 = this.inputSecondaryTextBox.Text;
-                string md5File1 = this.outputFileTextBox.Text;
-                string md5File2 = this.outputSecondaryTextBox.Text;
+                string outputFile1 = this.outputFileTextBox.Text;
+                string outputFile2 = this.outputSecondaryTextBox.Text;
                 bool deleteSource = this.deleteSourceCheckBox.Checked;
                 bool convertSecondary = !inputFile2.Equals("N/A");
 
@@ -522,7 +522,7 @@ namespace Branevik.Cydemex.WincompEncryptor
                 bool goAheadToConvert = true;
                 // The user is asked before files are overwritten, and answering No ends the
                 // handler without converting anything.
-                if (File.Exists(md5File1) || File.Exists(md5File2)) {
+                if (File.Exists(outputFile1) || File.Exists(outputFile2)) {
                     string msg = string.Format(
                         "One or more destination files already exist.{0}" +
                         "Do you want overwrite existing files?",
@@ -541,10 +541,10 @@ namespace Branevik.Cydemex.WincompEncryptor
                     // Sources and destinations are paired by index.
                     if (convertSecondary) {
                         sources = new string[] { inputFile1, inputFile2 };
-                        destinations = new string[] { md5File1, md5File2 };
+                        destinations = new string[] { outputFile1, outputFile2 };
                     } else {
                         sources = new string[] { inputFile1 };
-                        destinations = new string[] { md5File1 };
+                        destinations = new string[] { outputFile1 };
                     }
 
                     using (EncryptHelper helper = new EncryptHelper(sources, destinations)) {

@@ -56,7 +56,7 @@ namespace Branevik.Cydemex.WincompEncryptor
 				}
 			}
 
-			throw new Branevik.Cydemex.Shared.WincompEncryptorException("Invalid command line.");
+			throw new WincompEncryptorException("Invalid command line.");
 		}
    }
 }
